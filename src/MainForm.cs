@@ -383,7 +383,7 @@ namespace FlightDataLogger
                     var count = reader.ReadInt32();
                     if (count != chart.Data.Count)
                     {
-                        MessageBox.Show(String.Format("The configuration contained {0} signals, but your capture only contains {1}.", count, chartControl1.Data.Count), "Incorrect Format", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(String.Format("The configuration contained {0} signals, but your capture only contains {1}.", count, chart.Data.Count), "Incorrect Format", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
                     for (var i = 0; i < count; i++)
@@ -1410,7 +1410,7 @@ namespace FlightDataLogger
 
                 for (int j = 0; j < NUM_SIGNALS; j++)
                 {
-                    if (chartControl1.Data.Count < j)
+                    if (chartControl1.Data.Count <= j)
                     {
                         string name;
                         if (j == 2)
