@@ -140,6 +140,8 @@ namespace FlightDataLogger.Tests
             {
                 var first = app.OpenEEPROMDump(FortyOneSamples);
                 var second = app.OpenEEPROMDump(FortyOneSamples);
+                app.RightClickTab(0);
+                Assert.False(app.Ui(() => app.Field<ContextMenuStrip>("contextMenuStrip2").Visible));
                 app.Ui(() => second.SetBounds(5.0, 10.0));
                 app.RightClickTab(1);
                 app.Click("matchZoomToolStripMenuItem");

@@ -69,7 +69,7 @@ namespace FlightDataLogger.Tests
         }
 
         [Fact]
-        public void DumpMcpEEPROMUnwindsTheRingOrReportsAnEmptyEEPROM()
+        public void DumpMcpEEPROMRefusesRealTimeTrackAndUnwindsTheRingOrReportsAnEmptyEEPROM()
         {
             // The ring has wrapped: record 3 is the write position, records 4 to 2046 the oldest
             // (counting from 1), records 0 to 2 the newest: 2044, then 2050 after a gap, then a
@@ -83,6 +83,10 @@ namespace FlightDataLogger.Tests
             using (var app = new App(eeprom))
             {
                 app.Click("dumpButton");
+                app.Click("realTimeButton");
+                var refused = App.WaitForMessageBox("");
+                Assert.Equal("Cannot enable real-time tracking while an EEPROM dump is being performed.", App.MessageOf(refused));
+                App.Press(refused, "OK");
                 WaitForTab(app, "EEPROM 0");
                 var chart = ChartOf(app, "EEPROM 0");
                 Assert.Equal(2050, chart.Time.Length);
@@ -141,6 +145,28 @@ namespace FlightDataLogger.Tests
                 app.Ui(() => number.Value = 200000);
                 App.Press(edit, "OK");
                 WaitForStatus(app, "Connected to MCP S/N 200000");
+            }
+        }
+
+        [Fact]
+        public void EditComPortConnectsToTheUnit()
+        {
+            using (var app = new App(ThreeRecords))
+            {
+                app.Click("editCOMPortToolStripMenuItem");
+                App.Wait(() => app.Status.StartsWith("Connected to"), "the connection");
+                Assert.True(COMWrapper.Instance.Connected);
+            }
+        }
+
+        [Fact]
+        public void TestRtsRaisesRtsThenDropsIt()
+        {
+            using (var app = new App(ThreeRecords))
+            {
+                app.Click("testRTSToolStripMenuItem");
+                App.Wait(() => COMWrapper.Instance.GetPort() != null && COMWrapper.Instance.GetPort().RtsEnable, "RTS on");
+                App.Wait(() => !COMWrapper.Instance.GetPort().RtsEnable, "RTS off");
             }
         }
 
