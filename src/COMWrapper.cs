@@ -91,7 +91,7 @@ namespace FlightDataLogger
 
 		public bool ReadCustom(byte[] Read)
 		{
-			if (port == null)
+			if (port == null || !port.IsOpen)
 				return false;
 
 			int bytesRead = 0;

@@ -245,8 +245,8 @@ namespace FlightDataLogger
 					//calculate the width in pixels of each sample in the gap
 					int pixelwidth = (int)((int)(this.iWidth * percentOfGraph) / ((gapMin - gapMax) / sampleTime));
 
-					//skip gaps without any visible width
-					if (gapMin - gapMax == 0)
+					//skip gaps without any visible width, and all gaps while the chart has no drawing width
+					if (gapMin - gapMax == 0 || this.iWidth <= 0)
 						continue;
 
 					//repeat until the width of each item is greater than 50 pixels
@@ -509,11 +509,15 @@ namespace FlightDataLogger
 		public double GetMinPX() { return minpX; }
 
 		/// <summary>
-		/// Requires Time to be set. The first time Time reaches 20 samples, the view jumps to the
-		/// last 10 s. Below that, or with an empty view, it fits everything, then pans to the end.
+		/// Does nothing while Time is null. The first time Time reaches 20 samples, the view jumps
+		/// to the last 10 s. Below that, or with an empty view, it fits everything, then pans to
+		/// the end.
 		/// </summary>
 		public void PanRight()
 		{
+			if (Time == null)
+				return;
+
 			double lastMinX = minX, lastMaxX = maxX;
 
 			if (lastTimeLength < 20 && Time.Length >= 20)

@@ -120,7 +120,7 @@ namespace FlightDataLogger
                 // Chart X is in seconds and samples are 0.5 s apart, so sample index = X * 2. The
                 // range is clamped to the Time array.
                 var start = (int)Math.Max(0, Math.Floor(chart.GetMinX() * 2));
-                var end = (int)Math.Min(chart.Time.Length, Math.Ceiling(chart.GetMaxX() * 2));
+                var end = (int)Math.Min(chart.Time == null ? 0 : chart.Time.Length, Math.Ceiling(chart.GetMaxX() * 2));
                 for (var i = start; i < end; i++)
                 {
                     // Writes a row only where the value changes or time resets to 0. The row
@@ -285,7 +285,7 @@ namespace FlightDataLogger
                 // Same change-only sampling as the single-signal export. A row is written when any
                 // signal changes.
                 var start = (int)Math.Max(0, Math.Floor(chart.GetMinX() * 2));
-                var end = (int)Math.Min(chart.Time.Length, Math.Ceiling(chart.GetMaxX() * 2));
+                var end = (int)Math.Min(chart.Time == null ? 0 : chart.Time.Length, Math.Ceiling(chart.GetMaxX() * 2));
                 for (var i = start; i < end; i++)
                 {
                     var doLine = i == start || i == end || chart.Time[i] == 0;
@@ -736,7 +736,7 @@ namespace FlightDataLogger
         /// <summary>
         /// Clears all link state, then probes each port in turn. A port counts as a unit only if a
         /// serial-number reply arrives within about 2 s. If none answers, a background thread keeps
-        /// sending the request every second until a reply stops it.
+        /// sending the request every second until a reply or closing the form stops it.
         /// </summary>
         private bool InitializeCOM()
         {
@@ -810,7 +810,7 @@ namespace FlightDataLogger
                         serialNumberThread.Abort();
                     serialNumberThread = new Thread(() =>
                     {
-                        while (true)
+                        while (!formClosing)
                         {
                             if (serialNumber == 0)
                                 ReadSerialNumber();
@@ -963,7 +963,7 @@ namespace FlightDataLogger
             if (selectedTab >= tabControl1.TabPages.Count || selectedTab < 0)
                 return;
             var page = tabControl1.TabPages[selectedTab];
-            if (page == null || page.Controls.Count != 1)
+            if (page == null || page.Controls.Count != 1 || selected.Time == null)
                 return;
             var chart = (ChartControl)page.Controls[0];
             var scale = maxPx - max;
@@ -1048,7 +1048,7 @@ namespace FlightDataLogger
 				for (; j < received.Length-2 && received[j] == 0xFF; j++);
                 // Example: groups 0x05 then 0x01 give 5 | (1 << 7) = 133.
                 serialNumber = ((received[j]) | (received[j + 1] << 7));
-                if (j != received.Length - 2)
+                if (j < received.Length - 4)
                 {
                     // The upper two 7-bit groups are present only when the byte after the first
                     // two is not 0xFF padding. A 0xFE right after the four groups sets version2.

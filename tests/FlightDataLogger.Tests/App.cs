@@ -65,10 +65,11 @@ namespace FlightDataLogger.Tests
 
         /// <summary>
         /// Clicks a button or menu item of the main window without waiting for what it opens.
+        /// Form.EndInvoke of the result waits for the click and throws what it threw.
         /// </summary>
-        public void Click(string name)
+        public IAsyncResult Click(string name)
         {
-            Form.BeginInvoke((Action)(() =>
+            return Form.BeginInvoke((Action)(() =>
             {
                 object control = Field<object>(name);
                 if (control is ToolStripItem)
@@ -126,6 +127,11 @@ namespace FlightDataLogger.Tests
         public static void Key(Control control, Keys key)
         {
             control.Invoke((Action)(() => typeof(Control).GetMethod("ProcessCmdKey", Private).Invoke(control, new object[] { new Message(), key })));
+        }
+
+        public static void Type(Control control, char key)
+        {
+            control.Invoke((Action)(() => typeof(Control).GetMethod("OnKeyPress", Private).Invoke(control, new object[] { new KeyPressEventArgs(key) })));
         }
 
         public static void Wait(Func<bool> condition, string what, int seconds = 30)

@@ -105,6 +105,19 @@ namespace FlightDataLogger.Tests
         {
             using (var app = new App())
             {
+                // The real-time chart before any data: the headings alone.
+                string empty = App.TempFile("empty.csv");
+                var export = app.Click("exportAsCSVToolStripMenuItem");
+                app.ChooseFile(empty);
+                app.Form.EndInvoke(export);
+                Assert.Equal(2, File.ReadAllLines(empty).Length);
+                string emptySignal = App.TempFile("empty-reset.csv");
+                App.PointAtSignal(app.RealTimeChart, 1, true);
+                export = app.Click("exportDataToolStripMenuItem");
+                app.ChooseFile(emptySignal);
+                app.Form.EndInvoke(export);
+                Assert.Equal("time (s),value", File.ReadAllLines(emptySignal).Last());
+
                 var chart = app.OpenEEPROMDump(App.Image(0, 0, 1, 0, 2, 0, 3, 1, 4, 1));
                 string all = App.TempFile("all.csv");
                 app.Click("exportAsCSVToolStripMenuItem");

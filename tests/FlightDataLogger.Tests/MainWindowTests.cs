@@ -31,6 +31,8 @@ namespace FlightDataLogger.Tests
             using (var app = new App())
             {
                 var chart = app.OpenEEPROMDump(FortyOneSamples);
+                // 'r' on the real-time chart before it has any data leaves it as it is.
+                App.Type(app.RealTimeChart, 'r');
                 Assert.Equal(20.5, chart.GetMaxX());
                 // A left drag along the time axis from 5 s to 10 s.
                 int axis = chart.Height - 15, from = chart.GetX(5.0), to = chart.GetX(10.0);
@@ -53,6 +55,19 @@ namespace FlightDataLogger.Tests
                 // A middle click fits the whole chart.
                 App.Mouse(chart, "OnMouseUp", MouseButtons.Middle, 100, y);
                 Assert.Equal(0, chart.GetMinX());
+                Assert.Equal(20.5, chart.GetMaxX());
+
+                // The splitter dragged until the chart is narrower than its margins: it still paints.
+                var narrowed = app.Form.BeginInvoke((Action)(() =>
+                {
+                    app.Field<SplitContainer>("splitContainer2").SplitterDistance = 30;
+                    chart.Refresh();
+                }));
+                Assert.True(narrowed.AsyncWaitHandle.WaitOne(10000), "the narrow chart did not finish painting");
+
+                // 'r' pans to the end, the first time with 20 samples or more to the last 10 s.
+                App.Type(chart, 'r');
+                Assert.Equal(10.5, chart.GetMinX());
                 Assert.Equal(20.5, chart.GetMaxX());
             }
         }
@@ -142,6 +157,12 @@ namespace FlightDataLogger.Tests
                 var second = app.OpenEEPROMDump(FortyOneSamples);
                 app.RightClickTab(0);
                 Assert.False(app.Ui(() => app.Field<ContextMenuStrip>("contextMenuStrip2").Visible));
+                // Matched to the real-time chart, which has no data yet: the tab keeps its view.
+                app.Ui(() => app.Tabs.SelectedIndex = 0);
+                app.RightClickTab(1);
+                app.Form.EndInvoke(app.Click("matchZoomToolStripMenuItem"));
+                Assert.Equal(20.5, app.Ui(() => first.GetMaxX()));
+                app.Ui(() => app.Tabs.SelectedIndex = 2);
                 app.Ui(() => second.SetBounds(5.0, 10.0));
                 app.RightClickTab(1);
                 app.Click("matchZoomToolStripMenuItem");

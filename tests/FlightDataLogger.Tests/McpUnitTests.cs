@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -40,7 +41,7 @@ namespace FlightDataLogger.Tests
         }
 
         [Fact]
-        public void RealTimeTrackShowsTheSerialNumberAndAppendsLiveSamples()
+        public void RealTimeTrackShowsTheSerialNumberAndAppendsLiveSamplesOrRetriesUntilExit()
         {
             using (var app = new App(ThreeRecords))
             {
@@ -53,6 +54,18 @@ namespace FlightDataLogger.Tests
                 Assert.Equal(new[] { false, false, true, true, true, false }, chart.Data[1].Data.Take(6));
                 Assert.Equal(new[] { false, false, false, false, false, true }, chart.Data[2].Data.Take(6));
                 App.Wait(() => chart.GetMaxX() == chart.GetMaxPX(), "the chart to follow the newest sample");
+            }
+            using (var app = new App())
+            {
+                // A port that cannot be opened (the unit's image is missing): the retry thread
+                // asks on until the program exits.
+                Environment.SetEnvironmentVariable("MCP_EEPROM", App.TempFile("missing.txt"));
+                app.Click("realTimeButton");
+                App.Press(App.WaitForMessageBox("No COM Connection"), "OK");
+                App.Wait(() => app.Field<Thread>("serialNumberThread") != null, "the retry thread");
+                var retry = app.Field<Thread>("serialNumberThread");
+                Assert.True(app.Exit());
+                App.Wait(() => !retry.IsAlive, "the retry thread to end", 5);
             }
         }
 
