@@ -104,9 +104,11 @@ namespace FlightDataLogger
                 // rectangle, and the Disabled flag is ignored.
                 if (imItem.Image == null)
                 {
-                    e.Graphics.FillRectangle(new SolidBrush(Color.LightGray), e.Bounds);
+                    e.Graphics.FillRectangle(Brushes.LightGray, e.Bounds);
                     e.Graphics.DrawString(Items[e.Index].ToString(), f,
-                        new SolidBrush(Color.Black), e.Bounds.Left, e.Bounds.Top);
+                        Brushes.Black, e.Bounds.Left, e.Bounds.Top);
+                    if (f != e.Font)
+                        f.Dispose();
                     return;
                 }
                 else if (!Disabled)
@@ -128,8 +130,11 @@ namespace FlightDataLogger
                 Color DrawColour = Enabled && !Disabled ? e.ForeColor : Color.Gray;
                 // Text starts after the picture and is centred on it. A 32-pixel-high picture with
                 // a 14-pixel font puts the text 16 - 7 = 9 pixels below the row's top.
-                e.Graphics.DrawString(DrawString, f,
-                    new SolidBrush(DrawColour), e.Bounds.Left + ImSize.Width, e.Bounds.Top + ImSize.Height / 2 - e.Font.Height / 2);
+                using (var brush = new SolidBrush(DrawColour))
+                    e.Graphics.DrawString(DrawString, f,
+                        brush, e.Bounds.Left + ImSize.Width, e.Bounds.Top + ImSize.Height / 2 - e.Font.Height / 2);
+                if (f != e.Font)
+                    f.Dispose();
             }
             base.OnDrawItem(e);
         }

@@ -123,10 +123,10 @@ namespace FlightDataLogger
                 var end = (int)Math.Min(chart.Time == null ? 0 : chart.Time.Length, Math.Ceiling(chart.GetMaxX() * 2));
                 for (var i = start; i < end; i++)
                 {
-                    // Writes a row only where the value changes or time resets to 0. The row
-                    // before each change is also written, so the CSV shows a step rather than a
-                    // slope.
-                    if (i == start || data[i] != data[i-1] || i == end || chart.Time[i] == 0)
+                    // Writes a row only where the value changes, time resets to 0 or the range
+                    // ends. The row before each change is also written, so the CSV shows a step
+                    // rather than a slope.
+                    if (i == start || data[i] != data[i-1] || i == end - 1 || chart.Time[i] == 0)
                     {
                         if (i != start)
                         {
@@ -288,7 +288,7 @@ namespace FlightDataLogger
                 var end = (int)Math.Min(chart.Time == null ? 0 : chart.Time.Length, Math.Ceiling(chart.GetMaxX() * 2));
                 for (var i = start; i < end; i++)
                 {
-                    var doLine = i == start || i == end || chart.Time[i] == 0;
+                    var doLine = i == start || i == end - 1 || chart.Time[i] == 0;
                     for (var j = 0; j < chart.Data.Count && doLine == false; j++)
                     {
                         if (chart.Data[j].Data[i] != chart.Data[j].Data[i-1])
@@ -982,7 +982,7 @@ namespace FlightDataLogger
         #region Processing Functions
         /// <summary>
         /// Runs on the serial port's event thread, not the UI thread. Status and progress updates
-        /// therefore go through Invoke.
+        /// therefore go through Invoke, as do the live chart updates.
         /// </summary>
         private void MainForm_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
@@ -1008,12 +1008,17 @@ namespace FlightDataLogger
                     COMWrapper.Instance.WriteCustom(new byte[] { 0xFD });
                 else
                     COMWrapper.Instance.WriteCustom(new byte[] { 0xFF });
-                if (comTimeoutTimer != null)
-                    comTimeoutTimer.Dispose();
-                comTimeoutTimer = new System.Windows.Forms.Timer();
-                comTimeoutTimer.Interval = 5000;
-                comTimeoutTimer.Tick += new EventHandler(comTimeoutTimer_Tick);
-                comTimeoutTimer.Start();
+                // A Windows Forms timer ticks only on the thread that made it, so it is made on the
+                // UI thread.
+                this.Invoke(new MethodInvoker(() =>
+                {
+                    if (comTimeoutTimer != null)
+                        comTimeoutTimer.Dispose();
+                    comTimeoutTimer = new System.Windows.Forms.Timer();
+                    comTimeoutTimer.Interval = 5000;
+                    comTimeoutTimer.Tick += new EventHandler(comTimeoutTimer_Tick);
+                    comTimeoutTimer.Start();
+                }));
                 return;
             }
 
@@ -1175,9 +1180,13 @@ namespace FlightDataLogger
                     if (bytes == 16)
                     {
                         Console.WriteLine("Decode");
-                        DecodeData();
+                        // The chart belongs to the UI thread, so the frame is decoded there. Once
+                        // the window is closing, frames are dropped.
+                        if (!formClosing)
+                            this.Invoke(new MethodInvoker(DecodeData));
                         bytes = 0;
-                        chartControl1.PanRight();
+                        if (!formClosing)
+                            this.Invoke(new MethodInvoker(chartControl1.PanRight));
                     }
                 }
             }
@@ -1185,8 +1194,8 @@ namespace FlightDataLogger
 
         /// <summary>
         /// There are two phases. While the version reply is still pending, the dump is started
-        /// without it: 0xFD if rev_1p1 is set, else 0xFF. After that, the tick raises an error once
-        /// no data has arrived for more than 4 s.
+        /// without it: 0xFD if rev_1p1 is set, else 0xFF. After that, while the dump runs, the tick
+        /// raises an error once no data has arrived for more than 4 s, and otherwise checks again.
         /// </summary>
         private void comTimeoutTimer_Tick(object sender, EventArgs e)
         {
@@ -1213,7 +1222,7 @@ namespace FlightDataLogger
                 dumpButton.Enabled =
                 snapshotDumpButton.Enabled = false;
             }
-            else if (lastDataReceived.ElapsedMilliseconds > 4000)
+            else if (performingDump && lastDataReceived.ElapsedMilliseconds > 4000)
             {
                 if (dumpTimeoutTimer != null)
                     dumpTimeoutTimer.Stop();
@@ -1229,6 +1238,8 @@ namespace FlightDataLogger
                     InitializeCOM();
                 }
             }
+            else if (performingDump)
+                comTimeoutTimer.Start();
         }
 
         /// <summary>

@@ -122,21 +122,21 @@ namespace FlightDataLogger.Tests
                 string all = App.TempFile("all.csv");
                 app.Click("exportAsCSVToolStripMenuItem");
                 app.ChooseFile(all);
-                App.Wait(() => File.Exists(all) && File.ReadAllLines(all).Length == 5, "the CSV file");
+                App.Wait(() => File.Exists(all) && File.ReadAllLines(all).Length == 7, "the CSV file");
                 var lines = File.ReadAllLines(all);
                 Assert.StartsWith("Dump from S/N 0 at ", lines[0]);
                 Assert.Equal("time (s),TEST,RESET,DIM,TEST[1]", String.Join(",", lines[1].Split(',').Take(5)));
                 string zeros = String.Concat(Enumerable.Repeat(",0", 57));
-                Assert.Equal(new[] { "0.5,1,0" + zeros, "1,1,0" + zeros, "1.5,0,1" + zeros }, lines.Skip(2));
+                Assert.Equal(new[] { "0.5,1,0" + zeros, "1,1,0" + zeros, "1.5,0,1" + zeros, "1.5,0,1" + zeros, "2,0,1" + zeros }, lines.Skip(2));
 
                 string one = App.TempFile("reset.csv");
                 App.PointAtSignal(chart, 1, true);
                 app.Click("exportDataToolStripMenuItem");
                 app.ChooseFile(one);
-                App.Wait(() => File.Exists(one) && File.ReadAllLines(one).Length == 5, "the signal's CSV file");
+                App.Wait(() => File.Exists(one) && File.ReadAllLines(one).Length == 7, "the signal's CSV file");
                 lines = File.ReadAllLines(one);
                 Assert.StartsWith("Dump of RESET from S/N 0 at ", lines[0]);
-                Assert.Equal(new[] { "time (s),value", "0.5,0", "1,0", "1.5,1" }, lines.Skip(1));
+                Assert.Equal(new[] { "time (s),value", "0.5,0", "1,0", "1.5,1", "1.5,1", "2,1" }, lines.Skip(1));
             }
         }
     }

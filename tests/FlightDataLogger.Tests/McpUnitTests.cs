@@ -45,8 +45,11 @@ namespace FlightDataLogger.Tests
         {
             using (var app = new App(ThreeRecords))
             {
+                // Live frames change the chart on the UI thread alone.
+                Control.CheckForIllegalCrossThreadCalls = true;
                 app.Click("realTimeButton");
                 App.Wait(() => app.RealTimeChart.Time != null && app.RealTimeChart.Time.Length >= 6, "six live samples");
+                Control.CheckForIllegalCrossThreadCalls = false;
                 Assert.Matches(new Regex(@"^Connected to (MCP S/N \d+|unprogrammed MCP\.)$"), app.Status);
                 var chart = app.RealTimeChart;
                 Assert.Equal(new[] { 1.5, 2.0, 2.5, 3.0, 3.5, 4.0 }, chart.Time.Take(6));
