@@ -209,18 +209,18 @@ namespace FlightDataLogger
 				return;
 
 			//determines gaps in the data (time == 0 on the second through last values)
-			List<Tuple<int, int>> zerogaps = new List<Tuple<int, int>>();
+			List<Tuple<int, int>> segments = new List<Tuple<int, int>>();
 			int prevzero = 0;
 			for (int i = 0; i < Time.Length; i++)
 			{
 				if (Time[i] == 0 && i != 0)
 				{
-					zerogaps.Add(new Tuple<int, int>(prevzero, i - 1));
+					segments.Add(new Tuple<int, int>(prevzero, i - 1));
 					prevzero = i-1;
 				}
 			}
 			if (Time.Length != 0)
-				zerogaps.Add(new Tuple<int, int>(prevzero, Time.Length - 1));
+				segments.Add(new Tuple<int, int>(prevzero, Time.Length - 1));
 			
 			// Labels alternate between two rows per segment, so labels at a shared boundary don't
 			// overlap.
@@ -231,32 +231,32 @@ namespace FlightDataLogger
 			using (Font font = new Font("Arial", 8))
 			using (SolidBrush fontBrush = new SolidBrush(Color.Black))
 			{
-				foreach (Tuple<int, int> gap in zerogaps)
+				foreach (Tuple<int, int> segment in segments)
 				{
 					// Segments entirely outside the view are skipped.
-					if (gap.Item2 * sampleTime < minX || gap.Item1 * sampleTime > maxX)
+					if (segment.Item2 * sampleTime < minX || segment.Item1 * sampleTime > maxX)
 						continue;
 
 					int showEvery = 1; //how often to show a dividor
-					double gapMax = Math.Max(minX, gap.Item1 * sampleTime); //starting X of a gap
-					double gapMin = Math.Min(maxX, gap.Item2 * sampleTime); //end X of a gap
+					double segmentStart = Math.Max(minX, segment.Item1 * sampleTime); //starting X of a segment
+					double segmentEnd = Math.Min(maxX, segment.Item2 * sampleTime); //end X of a segment
 					//calculate the percentage of the graph this represents
-					double percentOfGraph = (gapMin - gapMax) / (maxX - minX);
-					//calculate the width in pixels of each sample in the gap
-					int pixelwidth = (int)((int)(this.iWidth * percentOfGraph) / ((gapMin - gapMax) / sampleTime));
+					double percentOfGraph = (segmentEnd - segmentStart) / (maxX - minX);
+					//calculate the width in pixels of each sample in the segment
+					int pixelwidth = (int)((int)(this.iWidth * percentOfGraph) / ((segmentEnd - segmentStart) / sampleTime));
 
-					//skip gaps without any visible width, and all gaps while the chart has no drawing width
-					if (gapMin - gapMax == 0 || this.iWidth <= 0)
+					//skip segments without any visible width, and all segments while the chart has no drawing width
+					if (segmentEnd - segmentStart == 0 || this.iWidth <= 0)
 						continue;
 
 					//repeat until the width of each item is greater than 50 pixels
 					while (pixelwidth <= 50)
 					{
 						showEvery *= 2; //draw a divider twice as often
-						pixelwidth = (int)((int)(this.iWidth * percentOfGraph * showEvery) / ((gapMin - gapMax) / sampleTime));
+						pixelwidth = (int)((int)(this.iWidth * percentOfGraph * showEvery) / ((segmentEnd - segmentStart) / sampleTime));
 					}
 					//show the time line every showEvery strokes
-					for (int i = gap.Item1; i <= gap.Item2; i += showEvery)
+					for (int i = segment.Item1; i <= segment.Item2; i += showEvery)
 					{
 						if (i * sampleTime < minX || (i * sampleTime) > maxX) //only draw inside of view window
 							continue;
@@ -299,11 +299,11 @@ namespace FlightDataLogger
 						{
 							// The first divider of each segment uses the thick orange pen to mark
 							// the gap.
-							DrawVDivider(g, linePen, (i == gap.Item1) ? gaplinePen : bglinePen, font, fontBrush, i * sampleTime, showX, swap);
+							DrawVDivider(g, linePen, (i == segment.Item1) ? gaplinePen : bglinePen, font, fontBrush, i * sampleTime, showX, swap);
 						}
 						else
 						{
-							DrawVDivider(g, linePen, (i == gap.Item1) ? gaplinePen : bglinePen, font, fontBrush, i * sampleTime, showX, swap);
+							DrawVDivider(g, linePen, (i == segment.Item1) ? gaplinePen : bglinePen, font, fontBrush, i * sampleTime, showX, swap);
 						}
 					}
 					swap = !swap;
@@ -323,12 +323,12 @@ namespace FlightDataLogger
 				for (int i = 0; i < Data.Count; i++)
 				{
 					using (SolidBrush brush = new SolidBrush(Data[i].Color))
-					using (SolidBrush brush2 = new SolidBrush(Color.FromArgb(130 - (Data[i].Color.R >> 1), 130 - (Data[i].Color.G >> 1), 130 - (Data[i].Color.B >> 1))))
+					using (SolidBrush selectedBrush = new SolidBrush(Color.FromArgb(130 - (Data[i].Color.R >> 1), 130 - (Data[i].Color.G >> 1), 130 - (Data[i].Color.B >> 1))))
 					{
 						int leftX = 2;
 						int topY = (int)((double)iHeight / Data.Count * i + 1 + topPad);
 
-						g.DrawString(Data[i].Name, font, (object)Data[i] == (object)selectedPlot ? brush2 : (Brush)brush, leftX, topY);
+						g.DrawString(Data[i].Name, font, (object)Data[i] == (object)selectedPlot ? selectedBrush : (Brush)brush, leftX, topY);
 
 						if (g.MeasureString(Data[i].Name, font).Width + (float)leftX + (float)10 > maxNameWidth)
 							maxNameWidth = (int)Math.Ceiling(g.MeasureString(Data[i].Name, font).Width) + leftX + 10;
@@ -457,7 +457,7 @@ namespace FlightDataLogger
 		}
 
 		//This takes a pen and draws a vertical divider line down the chart
-		private void DrawVDivider(Graphics g, Pen linePen, Pen bglinePen, Font font, Brush fontBrush, double x, string xx, bool swap)
+		private void DrawVDivider(Graphics g, Pen linePen, Pen bglinePen, Font font, Brush fontBrush, double x, string label, bool swap)
 		{
 			int pixX = GetX(x);
 			// Duplicate dividers on one pixel column are suppressed only when the view spans more
@@ -475,9 +475,9 @@ namespace FlightDataLogger
 			g.DrawLine(bglinePen, new Point(pixX, topPad + 3), new Point(pixX, this.Height - bottomPad - 3));
 			
 			//label
-			int xxx = 8 - xx.Length*2;
+			int labelOffset = 8 - label.Length*2;
 
-			g.DrawString(xx, font, fontBrush, (PointF)new Point((pixX - 10) + xxx, this.Size.Height - bottomPad + 4 + (swap ? 10 : 0)));
+			g.DrawString(label, font, fontBrush, (PointF)new Point((pixX - 10) + labelOffset, this.Size.Height - bottomPad + 4 + (swap ? 10 : 0)));
 		}
 
 		public bool WithinGraph(Point location)

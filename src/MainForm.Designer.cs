@@ -381,7 +381,7 @@ namespace FlightDataLogger
             this.snapshotDumpButton.TabIndex = 6;
             this.snapshotDumpButton.Text = "Snapshot + Dump MCP EEPROM";
             this.snapshotDumpButton.UseVisualStyleBackColor = true;
-            this.snapshotDumpButton.Click += new System.EventHandler(this.button2_Click);
+            this.snapshotDumpButton.Click += new System.EventHandler(this.snapshotDumpButton_Click);
             // 
             // fullViewButton
             // 

@@ -498,16 +498,16 @@ namespace FlightDataLogger
                         var data = new bool[dataLength];
                         maxLength = Math.Max(maxLength, dataLength);
                         var state = reader.ReadBoolean();
-                        var numChanges = new int[reader.ReadInt32()];
-                        for (var j = 0; j < numChanges.Length; j++)
-                            numChanges[j] = reader.ReadInt32();
+                        var changeIndices = new int[reader.ReadInt32()];
+                        for (var j = 0; j < changeIndices.Length; j++)
+                            changeIndices[j] = reader.ReadInt32();
                         var count = 0;
-                        for (var j = 0; j < numChanges.Length; j++)
+                        for (var j = 0; j < changeIndices.Length; j++)
                         {
                             // Expands change indices back into samples. Each index flips the state
                             // from that sample onward. Example: initial false with changes [3, 5]
                             // over length 7 gives F F F T T F F.
-                            for (; count < numChanges[j]; count++)
+                            for (; count < changeIndices[j]; count++)
                             {
                                 data[count] = state;
                             }
@@ -907,7 +907,7 @@ namespace FlightDataLogger
         /// The snapshot copies the Time array, but the signal arrays are passed by reference to the
         /// new ChartData.
         /// </summary>
-        private void button2_Click(object sender, EventArgs e)
+        private void snapshotDumpButton_Click(object sender, EventArgs e)
         {
             dumpComplete = false;
             totalBytes = 0;
@@ -1317,7 +1317,7 @@ namespace FlightDataLogger
                 bits[i] = new bool[length];
             }
             var dumpCounter = 0;
-			var timeCounter2 = 0;
+			var previousTimer = 0;
             // Second pass must follow exactly the same rules as the first pass. If it wrote more
             // samples than were counted, time[dumpCounter] would go out of range.
             for (var i = 1; i < dump.Length / 16; i++)
@@ -1334,13 +1334,13 @@ namespace FlightDataLogger
                         bits[j][dumpCounter] = ((dump[i * 16 + j / 8] >> (j % 8)) & 1) == 1;
                     }
                     time[dumpCounter++] = timer * ChartControl.sampleTime;
-                    timeCounter2 = timer;
+                    previousTimer = timer;
                 }
                 else
                 {
                     // Gap samples repeat the previous record's bits. This holds each signal at its
                     // last known level until the next stored change.
-                    for (var j = timeCounter2 + 1; j < timer; j++)
+                    for (var j = previousTimer + 1; j < timer; j++)
                     {
                         for (int k = 0; k < NUM_SIGNALS; k++)
                         {
@@ -1353,7 +1353,7 @@ namespace FlightDataLogger
 						bits[k][dumpCounter] = ((dump[i * 16 + k / 8] >> (k % 8)) & 1) == 1;
 					}
 					time[dumpCounter++] = timer * ChartControl.sampleTime;
-					timeCounter2 = timer;
+					previousTimer = timer;
                 }
             }
             chart.Time = time;
