@@ -41,7 +41,7 @@ namespace FlightDataLogger
 		public double GetX(int x)
 		{
 			// Inverse of the mapping above: with the same numbers, pixel 140 gives 2.5.
-			return ((double)(x - leftPad) / (double)iWidth) * (maxX - minX) + minX;
+			return ((double)(x - leftPad) / iWidth) * (maxX - minX) + minX;
 		}
 
 		//these allow the chart to move left and right
@@ -328,9 +328,9 @@ namespace FlightDataLogger
 						int leftX = 2;
 						int topY = (int)((double)iHeight / Data.Count * i + 1 + topPad);
 
-						g.DrawString(Data[i].Name, font, (object)Data[i] == (object)selectedPlot ? selectedBrush : (Brush)brush, leftX, topY);
+						g.DrawString(Data[i].Name, font, Data[i] == selectedPlot ? selectedBrush : brush, leftX, topY);
 
-						if (g.MeasureString(Data[i].Name, font).Width + (float)leftX + (float)10 > maxNameWidth)
+						if (g.MeasureString(Data[i].Name, font).Width + leftX + 10 > maxNameWidth)
 							maxNameWidth = (int)Math.Ceiling(g.MeasureString(Data[i].Name, font).Width) + leftX + 10;
 					}
 				}
@@ -357,7 +357,7 @@ namespace FlightDataLogger
 				{
 					int leftX = GetX(minX), rightX = GetX(maxX);
 
-					using (SolidBrush brush = new SolidBrush((selectedPlot != null && (object)selectedPlot == (object)data) ? brighterColor : data.Color))
+					using (SolidBrush brush = new SolidBrush((selectedPlot != null && selectedPlot == data) ? brighterColor : data.Color))
 					{
 						// The index range is widened one sample on each side to catch runs
 						// crossing the view edges. The rectangles are clipped to leftX/rightX.
@@ -477,7 +477,7 @@ namespace FlightDataLogger
 			//label
 			int labelOffset = 8 - label.Length*2;
 
-			g.DrawString(label, font, fontBrush, (PointF)new Point((pixX - 10) + labelOffset, this.Size.Height - bottomPad + 4 + (swap ? 10 : 0)));
+			g.DrawString(label, font, fontBrush, new Point((pixX - 10) + labelOffset, this.Size.Height - bottomPad + 4 + (swap ? 10 : 0)));
 		}
 
 		public bool WithinGraph(Point location)
@@ -518,22 +518,18 @@ namespace FlightDataLogger
 			if (Time == null)
 				return;
 
-			double lastMinX = minX, lastMaxX = maxX;
-
 			if (lastTimeLength < 20 && Time.Length >= 20)
 			{
 				SetBounds(maxpX - 10, maxpX);
 			}
-			else if (lastMinX == lastMaxX || Time.Length < 20)
+			else if (minX == maxX || Time.Length < 20)
 			{
 				FitGraphs();
 			}
 
 			lastTimeLength = Time.Length;
 
-			double p = maxpX - maxX;
-
-			Pan(p);
+			Pan(maxpX - maxX);
 		}
 
 		public void Pan(double right)
@@ -679,9 +675,7 @@ namespace FlightDataLogger
 				}
 				else if (mouseAction == MouseIs.XZooming)
 				{
-					int otherX = 0;
-
-					otherX = rubberLines.ClearVLines(g);
+					int otherX = rubberLines.ClearVLines(g);
 
 					// Equal positions leave the view unchanged.
 					if (otherX > e.X)

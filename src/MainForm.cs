@@ -206,7 +206,7 @@ namespace FlightDataLogger
             {
                 for (int i = 0; i < newDump.Length; i++)
                 {
-                    writer.WriteLine((byte)newDump[i]);
+                    writer.WriteLine(newDump[i]);
                 }
             }
             ParseEEPROMDump();
@@ -833,7 +833,6 @@ namespace FlightDataLogger
         #region Tab Control
         private ChartControl CreateNewChartInTab(bool realTime = false)
         {
-            TabControl control = tabControl1;
             if (realTime)
                 tabControl1.TabPages.Add("Snapshot " + snapshotCount++);
             else tabControl1.TabPages.Add("EEPROM " + dumpCount++);
@@ -845,7 +844,7 @@ namespace FlightDataLogger
             chart.Dock = DockStyle.Fill;
             chart.MenuStrip = contextMenuStrip1;
             page.Controls.Add(chart);
-            control.SelectedTab = page;
+            tabControl1.SelectedTab = page;
             return chart;
         }
         #endregion
@@ -919,7 +918,7 @@ namespace FlightDataLogger
             else
             {
                 var chart = CreateNewChartInTab(true);
-                chart.Time = ((double[])chartControl1.Time.Clone());
+                chart.Time = (double[])chartControl1.Time.Clone();
                 foreach (ChartData data in chartControl1.Data)
                 {
                     chart.AddData(new ChartData(data.Name, data.Data, data.Color), true);
@@ -1176,7 +1175,7 @@ namespace FlightDataLogger
                         bytes++;
                     else if ((bytes == 0 && received[i] == 0xAA) || bytes != 0)
                         bytes++;
-                    Console.WriteLine((int)received[i]);
+                    Console.WriteLine(received[i]);
                     if (bytes == 16)
                     {
                         Console.WriteLine("Decode");
