@@ -540,7 +540,7 @@ namespace FlightDataLogger
                             currentZero++;
                         }
                         time[i] = t;
-                        t += 0.5;
+                        t += ChartControl.sampleTime;
                     }
                     chart.Time = time;
                 }
@@ -670,7 +670,7 @@ namespace FlightDataLogger
                     return;
                 performingDump = true;
                 dumpLocation = 0;
-                for (var i = 0; i < 32768; i++)
+                for (var i = 0; i < dump.Length; i++)
                     dump[i] = 0;
                 requestedVersion = true;
                 COMWrapper.Instance.WriteCustom(new byte[] { 0xFC });
@@ -1098,9 +1098,9 @@ namespace FlightDataLogger
                 }
                 // Progress is only marshalled to the UI when the integer percentage changes. This
                 // avoids an Invoke for every chunk.
-                if (percent != 100 * dumpLocation / 32768)
+                if (percent != 100 * dumpLocation / dump.Length)
                 {
-                    percent = 100 * dumpLocation / 32768;
+                    percent = 100 * dumpLocation / dump.Length;
                     this.Invoke(new UpdateProgressDelegate(UpdateProgress), new object[] { percent });
                 }
                 if (dumpLocation == 32751)
