@@ -295,16 +295,8 @@ namespace FlightDataLogger
 							showX = showX.Substring(0, showX.Length - 2);
 						}
 
-						if (i + 1 >= Time.Length)
-						{
-							// The first divider of each segment uses the thick orange pen to mark
-							// the gap.
-							DrawVDivider(g, linePen, (i == segment.Item1) ? gaplinePen : bglinePen, font, fontBrush, i * sampleTime, showX, swap);
-						}
-						else
-						{
-							DrawVDivider(g, linePen, (i == segment.Item1) ? gaplinePen : bglinePen, font, fontBrush, i * sampleTime, showX, swap);
-						}
+						// The first divider of each segment uses the thick orange pen to mark the gap.
+						DrawVDivider(g, linePen, (i == segment.Item1) ? gaplinePen : bglinePen, font, fontBrush, i * sampleTime, showX, swap);
 					}
 					swap = !swap;
 				}
@@ -625,9 +617,6 @@ namespace FlightDataLogger
 						// The hover band reaches 5 px below the plot area, so the index can equal
 						// Data.Count. That case is rejected below.
 						int selectedIndex = (int)((e.Y - topPad) / ((double)iHeight / Data.Count));
-
-						if (WithinYAxis(e.Location))
-							selectedIndex = (int)((e.Y - topPad) / ((double)iHeight / Data.Count));
 
 						if (selectedIndex < Data.Count && selectedIndex >= 0)
 						{

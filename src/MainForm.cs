@@ -182,7 +182,6 @@ namespace FlightDataLogger
                 }
             }
 
-            end = 0;
             if (start + 16 < 32752 && dump[start+16+15] != 0xFF)
             {
                 end = start + 16;
@@ -1134,7 +1133,6 @@ namespace FlightDataLogger
                         }
                     }
 
-                    end = 0;
                     // If the record after start is not 0xFF, the ring has wrapped. The oldest data
                     // begins at start+16, so reading continues from there around to start.
                     // Otherwise only the first start bytes hold data.
