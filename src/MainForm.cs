@@ -1177,13 +1177,11 @@ namespace FlightDataLogger
                     if (bytes == 16)
                     {
                         Console.WriteLine("Decode");
-                        // The chart belongs to the UI thread, so the frame is decoded there. Once
-                        // the window is closing, frames are dropped.
+                        // The chart belongs to the UI thread, so the frame is decoded and panned
+                        // there. Once the window is closing, frames are dropped.
                         if (!formClosing)
-                            this.Invoke(new MethodInvoker(DecodeData));
+                            this.Invoke(new MethodInvoker(() => { DecodeData(); chartControl1.PanRight(); }));
                         bytes = 0;
-                        if (!formClosing)
-                            this.Invoke(new MethodInvoker(chartControl1.PanRight));
                     }
                 }
             }
